@@ -59,9 +59,8 @@ namespace installZENDADOR
                             // keys.
                             if (line.StartsWith(section))
                             {
-                                // Replace removes every occurrence of section in the line, not
-                                // just the prefix.
-                                val = line.Replace(section, "");
+                                // Only the prefix is cut off; the rest of the line is the value.
+                                val = line.Substring(section.Length);
                                
                             }
                         }
